@@ -352,8 +352,11 @@ public class Play : MonoBehaviour //Play类
             byte[] data = new byte[1000];
             int length = 0;
             length = sokClient.Receive(data);
-            // Length must be at least 1 here. A read of 0 bytes gives a count of -1 and throws,
-            // which ends the thread.
+            // A read of 0 bytes means the server closed the connection: receiving stops.
+            if (length == 0)
+            {
+                break;
+            }
             string str = System.Text.Encoding.UTF8.GetString(data, 1, length - 1);
             switch (data[0])
             {
@@ -527,8 +530,8 @@ public class Play : MonoBehaviour //Play类
         if (sendIO)
         {
             int hi;
-            string[] hi1 = sendString.Split(',');
-            // Chat payload "slot,text". Only the part before a second comma is shown.
+            string[] hi1 = sendString.Split(new char[] { ',' }, 2);
+            // Chat payload "slot,text". The text is shown whole, commas included.
             if (hi1.Length >= 2 && int.TryParse(hi1[0], out hi) && hi >= 0 && hi < peoploTM.Length)
             {
                 sendGame.Send(peoploTM[hi] + "：" + hi1[1]);

@@ -102,7 +102,7 @@ public class PlayStart : MonoBehaviour {
 	}
 	void Server(){
 		sokClient=new Socket(AddressFamily.InterNetwork,SocketType.Stream,ProtocolType.Tcp);
-		IPAddress ip=IPAddress.Parse("192.168.1.106");
+		IPAddress ip=IPAddress.Parse(PlayerPrefs.GetString("Server","192.168.1.106"));
 		IPEndPoint point=new IPEndPoint(ip,20201);
 		sokClient.Connect(point);
 		threadClient=new Thread(ReceiveMsg);
@@ -138,6 +138,7 @@ public class PlayStart : MonoBehaviour {
 		}
 		if(n[0]==6){//后台返回值是6表示允许登陆
 			SignInYes=true;
+			IO=false;//登录后不再接收，Parlor接管Socket
 		}
 	}
 	}

@@ -20,7 +20,7 @@ public class StartP : MonoBehaviour {
 		DontDestroyOnLoad(this);
 	
 		sokClient=new Socket(AddressFamily.InterNetwork,SocketType.Stream,ProtocolType.Tcp);
-		IPAddress ip=IPAddress.Parse("203.0.113.10");
+		IPAddress ip=IPAddress.Parse(PlayerPrefs.GetString("Server","203.0.113.10"));
 		IPEndPoint point=new IPEndPoint(ip,20202);
 		sokClient.Connect(point);
 		Thread threadClient=new Thread(ReceiveMsg);
@@ -77,6 +77,7 @@ public class StartP : MonoBehaviour {
 						break;
 			case 15:
 				SignInIO=true;
+				isRec=false;//登录后不再接收，Play接管Socket
 				 break;
 			case 16:
 				break;
