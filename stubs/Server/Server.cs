@@ -156,12 +156,8 @@ public static class Server
                 client.Send(7, string.Empty);
                 break;
             case 0:
-                Leave(client);
-                GameJoin(client, gameRooms.FirstOrDefault(r => r.seats.Contains(null)));
-                break;
             case 9:
-                Leave(client);
-                GameJoin(client, gameRooms.FirstOrDefault(r => r.number == int.Parse(text)) ?? new Room { number = int.Parse(text) });
+                GameJoin(client, type == 0 ? 0 : int.Parse(text));
                 break;
             case 1:
                 client.pose = text;
@@ -181,22 +177,21 @@ public static class Server
     }
 
     /// <summary>
-    /// Sits in the room's lowest free slot; where there is no room, a new one takes the lowest free
-    /// number from 25001.
+    /// Leaves its room and sits in the lowest free slot of room number, or of the first room with a
+    /// free slot for number 0. Where there is none, a new room takes that number, or for 0 the
+    /// lowest free number from 25001.
     /// </summary>
-    static void GameJoin(Client client, Room room)
+    static void GameJoin(Client client, int number)
     {
+        Leave(client);
+        Room room = gameRooms.FirstOrDefault(r => number == 0 ? r.seats.Contains(null) : r.number == number);
         if (room == null)
         {
-            room = new Room { number = 25001 };
+            room = new Room { number = number == 0 ? 25001 : number, seats = new Client[20] };
             while (gameRooms.Any(r => r.number == room.number))
             {
                 room.number++;
             }
-        }
-        if (room.seats == null)
-        {
-            room.seats = new Client[20];
             gameRooms.Add(room);
             gameRooms.Sort((a, b) => a.number - b.number);
         }
