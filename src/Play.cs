@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Net.Sockets;
 using System.Threading;
 using anysdk;
@@ -366,10 +367,19 @@ public class Play : MonoBehaviour //Play类
                     break;
                 case 2:
                     string[] go = str.Split(',');
+                    byte h = 0;
+                    byte k = 0;
+                    float[] xyz = new float[3];
                     // Explosion payload "thrower,x,y,z,kind". It is taken only if every field
-                    // parses and kind is a valid index into B.
-                    if (go.Length >= 5 && byte.TryParse(go[0], out ATKh) && float.TryParse(go[1], out ATKx) && float.TryParse(go[2], out ATKy) && float.TryParse(go[3], out ATKz) && byte.TryParse(go[4], out ATKn) && ATKn < B.Length)
+                    // parses and kind is a valid index into B; otherwise the ATK fields keep what
+                    // they hold.
+                    if (go.Length >= 5 && byte.TryParse(go[0], out h) && float.TryParse(go[1], NumberStyles.Float, CultureInfo.InvariantCulture, out xyz[0]) && float.TryParse(go[2], NumberStyles.Float, CultureInfo.InvariantCulture, out xyz[1]) && float.TryParse(go[3], NumberStyles.Float, CultureInfo.InvariantCulture, out xyz[2]) && byte.TryParse(go[4], out k) && k < B.Length)
                     {
+                        ATKh = h;
+                        ATKx = xyz[0];
+                        ATKy = xyz[1];
+                        ATKz = xyz[2];
+                        ATKn = k;
                         ATKb = true;
                     }
                     break;
@@ -442,9 +452,9 @@ public class Play : MonoBehaviour //Play类
             Tpeoplo.localRotation = Quaternion.Euler(0, 90, 0);
         }
         string s1;
-        // Example: "t,1.50,0.00,-2.25,90.00,0". Each value has 2 decimals in the current culture,
-        // so the server must read the same decimal mark.
-        s1 = "t," + peoplo.position.x.ToString("f2") + "," + peoplo.position.y.ToString("f2") + "," + peoplo.position.z.ToString("f2") + "," + peoplo.rotation.eulerAngles.y.ToString("f2") + "," + s;
+        // Example: "t,1.50,0.00,-2.25,90.00,0". Each value has 2 decimals and a '.' as the decimal
+        // mark, whatever the device's culture.
+        s1 = "t," + peoplo.position.x.ToString("f2", CultureInfo.InvariantCulture) + "," + peoplo.position.y.ToString("f2", CultureInfo.InvariantCulture) + "," + peoplo.position.z.ToString("f2", CultureInfo.InvariantCulture) + "," + peoplo.rotation.eulerAngles.y.ToString("f2", CultureInfo.InvariantCulture) + "," + s;
         Send(1, s1);
         byte i = 0;
         string[] fromS = peoplosInfo.Split(new char[] { '=' });
@@ -474,7 +484,7 @@ public class Play : MonoBehaviour //Play类
                             int[] s1d = new int[1];
                             // A bad or short entry still marks the slot online but keeps its last
                             // position.
-                            if (str.Length >= 6 && float.TryParse(str[1], out sd[0]) && float.TryParse(str[2], out sd[1]) && float.TryParse(str[3], out sd[2]) && float.TryParse(str[4], out sd[3]) && int.TryParse(str[5], out s1d[0]))
+                            if (str.Length >= 6 && float.TryParse(str[1], NumberStyles.Float, CultureInfo.InvariantCulture, out sd[0]) && float.TryParse(str[2], NumberStyles.Float, CultureInfo.InvariantCulture, out sd[1]) && float.TryParse(str[3], NumberStyles.Float, CultureInfo.InvariantCulture, out sd[2]) && float.TryParse(str[4], NumberStyles.Float, CultureInfo.InvariantCulture, out sd[3]) && int.TryParse(str[5], out s1d[0]))
                             {
                                 peoploX[i] = sd[0];
                                 peoploY[i] = sd[1];

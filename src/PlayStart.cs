@@ -33,6 +33,7 @@ public class PlayStart : MonoBehaviour {
 		if (Instance != null && Instance != this)
 		{
 			Destroy(gameObject);
+			return;
 		}
 		Instance=this;
 		DontDestroyOnLoad(this);
@@ -94,7 +95,7 @@ public class PlayStart : MonoBehaviour {
 	public void ZhuCeOn(){
 		
 		byte x=0;
-		if(ID.text!=string.Empty){ID1.SetActive(false);x++;}else{ID1.SetActive(true);}
+		if(ID.text!=string.Empty){IdUpdateIO=false;x++;}else{IdUpdateIO=true;}
 		if(PW.text==CPW.text&&PW.text!=string.Empty&&CPW.text!=string.Empty){PW1.SetActive(false);x++;}else{PW1.SetActive(true);}
 		if(Name.text.Length<=7){x++;}
 		if(x==3){this.Send(1,ID.text+","+PW.text+","+Name.text);}
@@ -125,6 +126,7 @@ public class PlayStart : MonoBehaviour {
 		int s=0;
 		
 		s=sokClient.Receive(n);
+		if(s==0){break;}//读到0字节表示服务器已断开，停止接收
 		if(n[0]==0){//接收后台公告
 				AnnouncementString=Encoding.UTF8.GetString(n,1,s-1);
 		 AnnouncementUpdateIO=true;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class Z : MonoBehaviour {
 	public byte n;
@@ -9,7 +10,7 @@ public class Z : MonoBehaviour {
 	//落地：发出爆炸位置和种类
 	void Land(){
 		Vector3 p=transform.localPosition;
-		GameObject.Find("GameObject/peoplo").GetComponent<Play>().Send(2,p.x.ToString("f2")+","+p.y.ToString("f2")+","+p.z.ToString("f2")+","+n);
+		GameObject.Find("GameObject/peoplo").GetComponent<Play>().Send(2,p.x.ToString("f2",CultureInfo.InvariantCulture)+","+p.y.ToString("f2",CultureInfo.InvariantCulture)+","+p.z.ToString("f2",CultureInfo.InvariantCulture)+","+n);
 		Destroy(gameObject);
 	}
 }

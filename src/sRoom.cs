@@ -6,7 +6,9 @@ public class sRoom : MonoBehaviour ,IPointerClickHandler{
 	private She She;
 	private Play PLAY;
 	public void OnPointerClick(PointerEventData eventData){
-		PLAY.sRoom(int.Parse(She.sRoom.text));
+		int n;
+		int.TryParse(She.sRoom.text,out n);
+		PLAY.sRoom(n);
 	}
 	// Use this for initialization
 	void Start () {

@@ -1,7 +1,6 @@
 // The game's jobs (DESIGN.md G1 to G11), through the example's game program.
 using System;
 using System.Globalization;
-using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Xunit;
@@ -165,33 +164,13 @@ public class GameTests
     [Fact]
     public void G10_AServerThatGoesAwayBringsTheReconnectPanelThenSignIn()
     {
-        TcpListener server = new TcpListener(IPAddress.Parse("127.0.0.2"), 20202);
-        server.Start();
-        new Thread(() =>
-        {
-            byte[] data = new byte[1000];
-            try
-            {
-                while (true)
-                {
-                    Socket client = server.AcceptSocket();
-                    client.Receive(data);
-                    client.Send(new byte[] { 15 });
-                    client.Receive(data);
-                    client.Close();
-                }
-            }
-            catch (Exception)
-            {
-            }
-        }) { IsBackground = true }.Start();
+        using TcpListener server = Gone.Listen(20202, 15, 15);
         using App app = new App("game", null, "127.0.0.2");
         app.Do("type Canvas/Image/EnterID g10", "call StartP SignIn");
         app.Wait("scene 1");
         app.Wait("Canvas/reconnect shown", 8);
         app.Do("click Canvas/reconnect");
         app.Wait("scene 0");
-        server.Stop();
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 // The lobby's jobs (DESIGN.md L1 to L5), through the example's lobby program.
+using System.Net.Sockets;
 using System.Threading;
 using Xunit;
 
@@ -18,7 +19,7 @@ public class LobbyTests
         app.Do("call PlayStart RegisterOn", "call PlayStart ZhuCeOn");
         app.Wait("Canvas/Register/ID1 shown");
         app.Do("type Canvas/Register/ID l2", "type Canvas/Register/PW a", "type Canvas/Register/CPW b", "call PlayStart ZhuCeOn");
-        app.Wait("Canvas/Register/PW1 shown");
+        Assert.Contains("active=True", app.Show("Canvas/Register/PW1"));
         app.Do("type Canvas/Register/CPW a", "type Canvas/Register/Name 12345678", "call PlayStart ZhuCeOn");
         Thread.Sleep(500);
         Assert.False(app.Saw("Canvas/Register/OK shown"));
@@ -61,6 +62,18 @@ public class LobbyTests
         app.Do("type Canvas/FaYan/IF two", "call Canvas/FaYan OK");
         app.Wait("Canvas/FaYan/B: n4: one");
         app.Wait("Canvas/FaYan/A: n4: two");
+    }
+
+    [Fact]
+    public void L4_TheLobbyGoesOnWhenItsServerGoesAway()
+    {
+        using TcpListener server = Gone.Listen(20201, 5, 6);
+        using App app = new App("lobby", null, "127.0.0.2");
+        app.Do("type Canvas/EnterID l4b", "type Canvas/EnterPW pw", "call PlayStart SignIn");
+        app.Wait("scene 1");
+        Thread.Sleep(1000);
+        app.Do("show Canvas");
+        app.Wait("Canvas active=True");
     }
 
     [Fact]

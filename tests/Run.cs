@@ -41,6 +41,8 @@ sealed class App : IDisposable
     {
         Folder = folder ?? Directory.CreateTempSubdirectory().FullName;
         ProcessStartInfo start = new ProcessStartInfo("dotnet") { WorkingDirectory = Folder, RedirectStandardInput = true, RedirectStandardOutput = true };
+        // A device whose locale writes a comma as the decimal mark: what goes on the wire stays the same.
+        start.Environment["LC_ALL"] = "de_DE.UTF-8";
         foreach (string a in new[] { Path.Combine(AppContext.BaseDirectory, "example.dll"), program, address })
         {
             start.ArgumentList.Add(a);
@@ -214,5 +216,39 @@ sealed class Peer : IDisposable
     public void Dispose()
     {
         socket.Close();
+    }
+}
+
+/// <summary>
+/// A server at 127.0.0.2 that goes away: it answers the sign-in message, takes one more message and
+/// closes the connection.
+/// </summary>
+static class Gone
+{
+    public static TcpListener Listen(int port, byte signIn, byte answer)
+    {
+        TcpListener server = new TcpListener(IPAddress.Parse("127.0.0.2"), port);
+        server.Start();
+        new Thread(() =>
+        {
+            byte[] data = new byte[1000];
+            try
+            {
+                while (true)
+                {
+                    Socket client = server.AcceptSocket();
+                    while (client.Receive(data) > 0 && data[0] != signIn)
+                    {
+                    }
+                    client.Send(new[] { answer });
+                    client.Receive(data);
+                    client.Close();
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }) { IsBackground = true }.Start();
+        return server;
     }
 }

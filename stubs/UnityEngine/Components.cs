@@ -3,6 +3,7 @@
 // printed instead.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -41,7 +42,7 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return "(" + x.ToString("f2") + ", " + y.ToString("f2") + ", " + z.ToString("f2") + ")";
+            return string.Format(CultureInfo.InvariantCulture, "({0:f2}, {1:f2}, {2:f2})", x, y, z);
         }
     }
 

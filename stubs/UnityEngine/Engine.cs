@@ -4,6 +4,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -271,7 +272,7 @@ namespace UnityEngine
             else if (words[0] == "drag")
             {
                 string[] d = rest.Split(' ');
-                PointerEventData to = new PointerEventData { position = new Vector2(float.Parse(d[0]), float.Parse(d[1])) };
+                PointerEventData to = new PointerEventData { position = new Vector2(float.Parse(d[0], CultureInfo.InvariantCulture), float.Parse(d[1], CultureInfo.InvariantCulture)) };
                 foreach (Component c in g.components.ToList())
                 {
                     (c as IPointerDownHandler)?.OnPointerDown(new PointerEventData());
