@@ -143,7 +143,7 @@ public class Play : MonoBehaviour //Play类
     /// </summary>
     void Awake()
     {
-        AnySDKAds.getInstance().setListener(this, "AdsExternalCall");
+        ads.setListener(this, "AdsExternalCall");
         
         //启动时预加载广告
         ads.preloadAds(AdsType.AD_TYPE_BANNER, 1);
@@ -351,8 +351,7 @@ public class Play : MonoBehaviour //Play类
         while (isRec)
         {
             byte[] data = new byte[1000];
-            int length = 0;
-            length = sokClient.Receive(data);
+            int length = sokClient.Receive(data);
             // A read of 0 bytes means the server closed the connection: receiving stops.
             if (length == 0)
             {
@@ -388,7 +387,7 @@ public class Play : MonoBehaviour //Play类
                     byte d = 0;
                     byte a = 0;
                     // Kill payload "killer,victim". Both are slot indices and must be below 20.
-                    if (dog.Length >= 2 && byte.TryParse(dog[0], out d) && byte.TryParse((dog[1]), out a) && d < peoploTM.Length && a < peoploTM.Length)
+                    if (dog.Length >= 2 && byte.TryParse(dog[0], out d) && byte.TryParse(dog[1], out a) && d < peoploTM.Length && a < peoploTM.Length)
                     {
                         FD2[0] = peoploTM[d];
                         FD2[1] = peoploTM[a];
@@ -451,10 +450,9 @@ public class Play : MonoBehaviour //Play类
         }else{
             Tpeoplo.localRotation = Quaternion.Euler(0, 90, 0);
         }
-        string s1;
         // Example: "t,1.50,0.00,-2.25,90.00,0". Each value has 2 decimals and a '.' as the decimal
         // mark, whatever the device's culture.
-        s1 = "t," + peoplo.position.x.ToString("f2", CultureInfo.InvariantCulture) + "," + peoplo.position.y.ToString("f2", CultureInfo.InvariantCulture) + "," + peoplo.position.z.ToString("f2", CultureInfo.InvariantCulture) + "," + peoplo.rotation.eulerAngles.y.ToString("f2", CultureInfo.InvariantCulture) + "," + s;
+        string s1 = "t," + peoplo.position.x.ToString("f2", CultureInfo.InvariantCulture) + "," + peoplo.position.y.ToString("f2", CultureInfo.InvariantCulture) + "," + peoplo.position.z.ToString("f2", CultureInfo.InvariantCulture) + "," + peoplo.rotation.eulerAngles.y.ToString("f2", CultureInfo.InvariantCulture) + "," + s;
         Send(1, s1);
         byte i = 0;
         string[] fromS = peoplosInfo.Split(new char[] { '=' });
@@ -481,16 +479,16 @@ public class Play : MonoBehaviour //Play类
                             peoploT[i] = true;
                             peoplos[i].gameObject.SetActive(true);
                             float[] sd = new float[4];
-                            int[] s1d = new int[1];
+                            int anim;
                             // A bad or short entry still marks the slot online but keeps its last
                             // position.
-                            if (str.Length >= 6 && float.TryParse(str[1], NumberStyles.Float, CultureInfo.InvariantCulture, out sd[0]) && float.TryParse(str[2], NumberStyles.Float, CultureInfo.InvariantCulture, out sd[1]) && float.TryParse(str[3], NumberStyles.Float, CultureInfo.InvariantCulture, out sd[2]) && float.TryParse(str[4], NumberStyles.Float, CultureInfo.InvariantCulture, out sd[3]) && int.TryParse(str[5], out s1d[0]))
+                            if (str.Length >= 6 && float.TryParse(str[1], NumberStyles.Float, CultureInfo.InvariantCulture, out sd[0]) && float.TryParse(str[2], NumberStyles.Float, CultureInfo.InvariantCulture, out sd[1]) && float.TryParse(str[3], NumberStyles.Float, CultureInfo.InvariantCulture, out sd[2]) && float.TryParse(str[4], NumberStyles.Float, CultureInfo.InvariantCulture, out sd[3]) && int.TryParse(str[5], out anim))
                             {
                                 peoploX[i] = sd[0];
                                 peoploY[i] = sd[1];
                                 peoploZ[i] = sd[2];
                                 peoploRY[i] = sd[3];
-                                peoploA[i] = s1d[0];
+                                peoploA[i] = anim;
                             }
                         }else //未在线
                         {
@@ -739,10 +737,9 @@ public class Play : MonoBehaviour //Play类
     {
         for (byte i = 0; i < 10; i++)
         {
-            int Num = 0;
             // The upper bound 8 is excluded, so 0 to 7 can be picked; duplicates stack. 10 items
             // are added in all.
-            Num = UnityEngine.Random.Range(0, 8);
+            int Num = UnityEngine.Random.Range(0, 8);
             ZNum[Num]++;
         }
         Zupdate();

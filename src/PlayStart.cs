@@ -123,9 +123,7 @@ public class PlayStart : MonoBehaviour {
 	void ReceiveMsg(){
 		while(IO){
 		byte[] n=new byte[10000];//如果my=1024发送超过1024时就会报错,
-		int s=0;
-		
-		s=sokClient.Receive(n);
+		int s=sokClient.Receive(n);
 		if(s==0){break;}//读到0字节表示服务器已断开，停止接收
 		if(n[0]==0){//接收后台公告
 				AnnouncementString=Encoding.UTF8.GetString(n,1,s-1);

@@ -66,8 +66,7 @@ public class StartP : MonoBehaviour {
 	void ReceiveMsg(){
 		while(isRec){
 		byte[] n=new byte[1000];//如果my=1024发送超过1024时就会报错,
-		int s=0;
-		s=sokClient.Receive(n);
+		int s=sokClient.Receive(n);
 		if(s==0){break;}//读到0字节表示服务器已断开，停止接收
 		string str=Encoding.UTF8.GetString(n,1,s-1);
 		switch (n[0]){
