@@ -365,14 +365,14 @@ public class Play : MonoBehaviour //Play类
                     peoplosInfo = str; //peoplos消息
                     break;
                 case 2:
-                    string[] go = str.Split(',');
+                    string[] explosion = str.Split(',');
                     byte h = 0;
                     byte k = 0;
                     float[] xyz = new float[3];
                     // Explosion payload "thrower,x,y,z,kind". It is taken only if every field
                     // parses and kind is a valid index into B; otherwise the ATK fields keep what
                     // they hold.
-                    if (go.Length >= 5 && byte.TryParse(go[0], out h) && float.TryParse(go[1], NumberStyles.Float, CultureInfo.InvariantCulture, out xyz[0]) && float.TryParse(go[2], NumberStyles.Float, CultureInfo.InvariantCulture, out xyz[1]) && float.TryParse(go[3], NumberStyles.Float, CultureInfo.InvariantCulture, out xyz[2]) && byte.TryParse(go[4], out k) && k < B.Length)
+                    if (explosion.Length >= 5 && byte.TryParse(explosion[0], out h) && float.TryParse(explosion[1], NumberStyles.Float, CultureInfo.InvariantCulture, out xyz[0]) && float.TryParse(explosion[2], NumberStyles.Float, CultureInfo.InvariantCulture, out xyz[1]) && float.TryParse(explosion[3], NumberStyles.Float, CultureInfo.InvariantCulture, out xyz[2]) && byte.TryParse(explosion[4], out k) && k < B.Length)
                     {
                         ATKh = h;
                         ATKx = xyz[0];
@@ -383,11 +383,11 @@ public class Play : MonoBehaviour //Play类
                     }
                     break;
                 case 4:
-                    string[] dog = str.Split(',');
+                    string[] kill = str.Split(',');
                     byte d = 0;
                     byte a = 0;
                     // Kill payload "killer,victim". Both are slot indices and must be below 20.
-                    if (dog.Length >= 2 && byte.TryParse(dog[0], out d) && byte.TryParse(dog[1], out a) && d < peoploTM.Length && a < peoploTM.Length)
+                    if (kill.Length >= 2 && byte.TryParse(kill[0], out d) && byte.TryParse(kill[1], out a) && d < peoploTM.Length && a < peoploTM.Length)
                     {
                         FD2[0] = peoploTM[d];
                         FD2[1] = peoploTM[a];
@@ -396,17 +396,17 @@ public class Play : MonoBehaviour //Play类
                     break;
                 case 3:
                     byte n = 0;
-                    string[] s5 = str.Split(',');
+                    string[] fields = str.Split(',');
                     // The first 20 fields are player names by slot. Any later field is taken as
                     // the room number.
-                    foreach (string s6 in s5)
+                    foreach (string field in fields)
                     {
                         if (n < 20)
                         {
-                            peoploTM[n] = s6;
+                            peoploTM[n] = field;
                         }else
                         {
-                            RoomNumber = s6;
+                            RoomNumber = field;
                         }
                         n++;
                     }
@@ -537,12 +537,12 @@ public class Play : MonoBehaviour //Play类
         //聊天室显示
         if (sendIO)
         {
-            int hi;
-            string[] hi1 = sendString.Split(new char[] { ',' }, 2);
+            int slot;
+            string[] chat = sendString.Split(new char[] { ',' }, 2);
             // Chat payload "slot,text". The text is shown whole, commas included.
-            if (hi1.Length >= 2 && int.TryParse(hi1[0], out hi) && hi >= 0 && hi < peoploTM.Length)
+            if (chat.Length >= 2 && int.TryParse(chat[0], out slot) && slot >= 0 && slot < peoploTM.Length)
             {
-                sendGame.Send(peoploTM[hi] + "：" + hi1[1]);
+                sendGame.Send(peoploTM[slot] + "：" + chat[1]);
             }
             sendIO = false;
         }
@@ -550,9 +550,9 @@ public class Play : MonoBehaviour //Play类
         //名字同步
         if (namesTextB)
         {
-            for (byte i4 = 0; i4 < 20; i4++)
+            for (byte i = 0; i < 20; i++)
             {
-                SheC.namesTextT[i4].text = "[" + peoploTM[i4] + "]";
+                SheC.namesTextT[i].text = "[" + peoploTM[i] + "]";
             }
             namesTextB = false;
         }
