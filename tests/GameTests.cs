@@ -1,4 +1,4 @@
-// The game's jobs (DESIGN.md G1 to G11), through the example's game program.
+// The game's jobs, through the example's game program.
 using System;
 using System.Globalization;
 using System.Net.Sockets;
@@ -13,7 +13,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G1_OnlyAnIdOf1To10CharsSignsInAndItIsRemembered()
+    public void OnlyAnIdOf1To10CharsSignsInAndItIsRemembered()
     {
         string folder;
         using (App app = new App("game"))
@@ -32,7 +32,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G2_OthersShowWhereTheyStandWithTheirNamesAndTheRoom()
+    public void OthersShowWhereTheyStandWithTheirNamesAndTheRoom()
     {
         using App app = App.Game("g2");
         using Peer peer = Peer.Game("p2");
@@ -46,7 +46,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G3_RoomsChangeByANumberFrom25001To49999OrAtRandom()
+    public void RoomsChangeByANumberFrom25001To49999OrAtRandom()
     {
         using App app = App.Game("g3");
         app.Do("click Canvas/She/She");
@@ -61,7 +61,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G4_ChatOf1To10CharsIsSentAndShowsWhole()
+    public void ChatOf1To10CharsIsSentAndShowsWhole()
     {
         using App app = App.Game("g4");
         using Peer peer = Peer.Game("p4");
@@ -74,7 +74,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G5_TheSelectedItemIsThrownExplodesOnEveryClientAndHits()
+    public void TheSelectedItemIsThrownExplodesOnEveryClientAndHits()
     {
         using App app = App.Game("g5");
         using Peer peer = Peer.Game("p5");
@@ -93,7 +93,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G6_TheThirdHitKillsAndTheCountdownRevives()
+    public void TheThirdHitKillsAndTheCountdownRevives()
     {
         using App app = App.Game("g6");
         using Peer peer = Peer.Game("p6");
@@ -113,7 +113,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G7_AKillShowsItsNotice()
+    public void AKillShowsItsNotice()
     {
         using App app = App.Game("g7");
         using Peer peer = Peer.Game("p7");
@@ -122,7 +122,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G8_ADragTurnsThePlayerTiltsTheCameraAndAimsTheThrow()
+    public void ADragTurnsThePlayerTiltsTheCameraAndAimsTheThrow()
     {
         using App app = App.Game("g8");
         using Peer peer = Peer.Game("p8");
@@ -139,7 +139,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G9_SoundNamesPanelHealAndGuard()
+    public void SoundNamesPanelHealAndGuard()
     {
         using App app = App.Game("g9");
         using Peer peer = Peer.Game("p9");
@@ -162,7 +162,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G10_AServerThatGoesAwayBringsTheReconnectPanelThenSignIn()
+    public void AServerThatGoesAwayBringsTheReconnectPanelThenSignIn()
     {
         using TcpListener server = Gone.Listen(20202, 15, 15);
         using App app = new App("game", null, "127.0.0.2");
@@ -174,7 +174,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G11_AdsShowAndAClosedAdRefillsTheBagAndShortensTheCountdown()
+    public void AdsShowAndAClosedAdRefillsTheBagAndShortensTheCountdown()
     {
         using App app = App.Game("g11");
         app.Wait("ad: AD_TYPE_BANNER");

@@ -1,4 +1,4 @@
-// The lobby's jobs (DESIGN.md L1 to L5), through the example's lobby program.
+// The lobby's jobs, through the example's lobby program.
 using System.Net.Sockets;
 using System.Threading;
 using Xunit;
@@ -6,14 +6,14 @@ using Xunit;
 public class LobbyTests
 {
     [Fact]
-    public void L1_TheAnnouncementShowsAtStart()
+    public void TheAnnouncementShowsAtStart()
     {
         using App app = new App("lobby");
         app.Wait("Canvas/Announcement: " + StandIn.Announcement);
     }
 
     [Fact]
-    public void L2_RegisterChecksItsFieldsAndShowsTheServersAnswer()
+    public void RegisterChecksItsFieldsAndShowsTheServersAnswer()
     {
         using App app = new App("lobby");
         app.Do("call PlayStart RegisterOn", "call PlayStart ZhuCeOn");
@@ -32,7 +32,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void L3_SignInSendsOnlyLettersAndDigitsAndRemembersThePassword()
+    public void SignInSendsOnlyLettersAndDigitsAndRemembersThePassword()
     {
         new Peer(20201).Register("l3", "n3").Register("l-3", "n3b").Dispose();
         string folder;
@@ -54,7 +54,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void L4_TheNewestChatLineIsOnTop()
+    public void TheNewestChatLineIsOnTop()
     {
         using App app = App.Lobby("l4", "n4");
         app.Do("type Canvas/FaYan/IF one", "call Canvas/FaYan OK");
@@ -65,7 +65,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void L4_TheLobbyGoesOnWhenItsServerGoesAway()
+    public void TheLobbyGoesOnWhenItsServerGoesAway()
     {
         using TcpListener server = Gone.Listen(20201, 5, 6);
         using App app = new App("lobby", null, "127.0.0.2");
@@ -77,7 +77,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void L5_RoomsShowTheirNamesAndRandomRoomsWaitHalfASecond()
+    public void RoomsShowTheirNamesAndRandomRoomsWaitHalfASecond()
     {
         using App app = App.Lobby("l5", "n5");
         using Peer peer = new Peer(20201).Register("l5p", "n5p");
